@@ -1,5 +1,4 @@
-// A plain stand-in for the Unity engine, which is a host that is not here: only the members
-// that the toolkit, its example and its tests call, so the components can run outside the editor.
+// A plain stand-in for the Unity engine, a host that is not here: only the members that are called.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -26,7 +25,7 @@ namespace UnityEngine
         { get { return gameObject.transform; } }
 
         public override string name
-        { get { return gameObject.name; } set { gameObject.name = value; } }
+        { get { return gameObject.name; } }
     }
 
     public class Behaviour : Component
@@ -89,9 +88,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>
-    /// Enumerates its direct children in the order they were parented.
-    /// </summary>
+    // Enumerates its direct children in the order they were parented.
     public class Transform : Component, IEnumerable
     {
         private readonly List<Transform> Children = new List<Transform>();
@@ -150,16 +147,16 @@ namespace UnityEngine.Events
 {
     public class UnityEvent
     {
-        private readonly List<Action> Listeners = new List<Action>();
+        private Action Listeners;
 
         public void AddListener(Action call)
         {
-            Listeners.Add(call);
+            Listeners += call;
         }
 
         public void Invoke()
         {
-            Listeners.ForEach(Listener => Listener());
+            Listeners?.Invoke();
         }
     }
 }

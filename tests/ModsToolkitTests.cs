@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -30,9 +29,9 @@ namespace ModsToolkit.Tests
             return Holder.AddComponent<ModStructureCitizenAnimationNode>();
         }
 
-        private static List<Transform> Children(Component node)
+        private static Transform[] Children(Component node)
         {
-            return node.transform.Cast<Transform>().ToList();
+            return node.transform.Cast<Transform>().ToArray();
         }
 
         // Sets a [SerializeField] private field as the engine's serializer does.
@@ -71,17 +70,18 @@ namespace ModsToolkit.Tests
         }
 
         [Fact]
-        public void WalkGoesInHierarchyOrderAndWrapsToTheFirst()
+        public void WalkStartsAtTheFirstGoesInHierarchyOrderAndWraps()
         {
             ModStructureCitizenAnimationNode Node = MakeNode(3);
-            List<Transform> Waypoints = Children(Node);
+            Transform[] Waypoints = Children(Node);
+            Assert.Same(Waypoints[0], Node.GetNextWaypoint());
             Assert.Same(Waypoints[1], Node.GetNextWaypoint(Waypoints[0]));
             Assert.Same(Waypoints[2], Node.GetNextWaypoint(Waypoints[1]));
             Assert.Same(Waypoints[0], Node.GetNextWaypoint(Waypoints[2]));
         }
 
         [Fact]
-        public void FewWaypointsOrNoCurrentGiveTheStart()
+        public void NoChildOrOneChildGivesTheStart()
         {
             ModStructureCitizenAnimationNode Empty = MakeNode(0);
             Assert.Same(Empty.transform, Empty.GetNextWaypoint());
@@ -91,9 +91,6 @@ namespace ModsToolkit.Tests
             GameObject Prop = AddInactiveProp(Single, true);
             Assert.Same(Only, Single.GetNextWaypoint(Only));
             Assert.False(Prop.activeSelf);
-
-            ModStructureCitizenAnimationNode Three = MakeNode(3);
-            Assert.Same(Children(Three)[0], Three.GetNextWaypoint());
         }
 
         [Fact]
@@ -153,7 +150,7 @@ namespace ModsToolkit.Tests
         public void CustomWaypointTriggersAreReadFromTheReturnedWaypoint()
         {
             ModStructureCitizenAnimationNode Node = MakeNode(2);
-            List<Transform> Waypoints = Children(Node);
+            Transform[] Waypoints = Children(Node);
             ModStructureCitizenAnimationNodeCustomWaypoint Custom = Waypoints[1].gameObject.AddComponent<ModStructureCitizenAnimationNodeCustomWaypoint>();
             SetField(Custom, "_WalkingToThisWaypointAnimationTriggerName", "Crouch");
             SetField(Custom, "_ArriveOnPlaceAnimationTriggerName", "Kneel");
