@@ -87,10 +87,10 @@ namespace ModsToolkit
         public void Free()
         {
             IsAvailable = true;
-            SetIdependentProp(false);
+            SetIndependentProp(false);
         }
 
-        private void SetIdependentProp(bool state)
+        private void SetIndependentProp(bool state)
         {
             if (IndependentProp == null)
             {
@@ -145,7 +145,7 @@ namespace ModsToolkit
             // above return before this.
             if (IndependentProp != null && !IndependentProp.isActiveAndEnabled)
             {
-                SetIdependentProp(true);
+                SetIndependentProp(true);
             }
 
             return Waypoints[CurrentIndex];
