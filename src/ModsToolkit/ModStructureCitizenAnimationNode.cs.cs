@@ -99,7 +99,7 @@ namespace ModsToolkit
 
             // Showing always activates; hiding deactivates only when
             // HideIndependentPropWhenNotUsed is set, otherwise the prop stays active.
-            IndependentProp.gameObject.SetActive(state ? state : !_HideIndependentPropWhenNotUsed);
+            IndependentProp.gameObject.SetActive(state || !_HideIndependentPropWhenNotUsed);
         }
 
         /// <summary>
